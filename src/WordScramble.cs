@@ -72,9 +72,7 @@ public class WordScramble : MonoBehaviour {
 			return;
 		}
 
-		// Integer division happens before the float conversion; with 4 tiles the center is 1, not
-		// 1.5.
-		float centerIndex = (charobjs.Count - 1) / 2;
+		float centerIndex = (charobjs.Count - 1) / 2f;
 		for (int i = 0; i < charobjs.Count; i++) {
 			charobjs[i].rectTransform.anchoredPosition = Vector2.Lerp(charobjs[i].rectTransform.anchoredPosition, new Vector2((i - centerIndex)*space, 0.0f),lerpSpeed * Time.deltaTime);
 			// Index follows list position, so Select and swap always address a tile by where it
@@ -100,8 +98,8 @@ public class WordScramble : MonoBehaviour {
 		if (index > words.Length - 1) {
 			Debug.LogError ("index out of range, please enter range 0 to" + (words.Length - 1));
 			OutOfWord.SetActive(true);
-			Debug.Log ("You've completed "+ ScoreManager.Static.getLevel() + " Out of "+(index - 1) + " Levels");
-			levelsPlayed.text = "Levels Completed: " + ScoreManager.Static.getLevel() + " / "+(index - 1);
+			Debug.Log ("You've completed "+ ScoreManager.Static.getLevel() + " Out of "+words.Length + " Levels");
+			levelsPlayed.text = "Levels Completed: " + ScoreManager.Static.getLevel() + " / "+words.Length;
 
 			return;
 		}
