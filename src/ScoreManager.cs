@@ -39,8 +39,7 @@ public class ScoreManager : MonoBehaviour {
 	}
 
 	public void decreaseMove (int amount) {
-		PlayerPrefs.SetInt ("moves", getMoves () - amount);
-		showScore ();
+		rewardPlayer (-amount);
 	}
 
 	public void rewardPlayer (int amount) {
@@ -53,8 +52,7 @@ public class ScoreManager : MonoBehaviour {
 	}
 
 	public void decreaseCoin (int amount) {
-		PlayerPrefs.SetInt ("coins", getCoins () - amount);
-		showScore ();
+		rewardCoin (-amount);
 	}
 
 	public void rewardCoin (int amount) {
