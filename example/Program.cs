@@ -122,6 +122,12 @@ public class GameScene {
 		return b.interactable && Shows(b.transform) && (!panels.Any(p => Shows(p.transform)) || panels.Contains(b.transform.parent.gameObject));
 	}
 
+	void Click(Button b) {
+		if (Clickable(b)) {
+			b.onClick.Invoke();
+		}
+	}
+
 	static IEnumerable<string> Texts(Transform t) {
 		return !Shows(t) ? new string[0] : new[] { t.GetComponent<Text>()?.text }.Where(x => x != null).Concat(t.Cast<Transform>().SelectMany(Texts));
 	}
@@ -130,13 +136,9 @@ public class GameScene {
 		string[] words = line.Trim().Split(' ');
 		List<CharObj> tiles = Tiles();
 		if (words.Length == 2 && words[0] == "tap" && int.TryParse(words[1], out int n) && n >= 1 && n <= tiles.Count) {
-			if (Clickable(tiles[n - 1].GetComponent<Button>())) {
-				tiles[n - 1].GetComponent<Button>().onClick.Invoke();
-			}
+			Click(tiles[n - 1].GetComponent<Button>());
 		} else if (words.Length == 1 && buttons.ContainsKey(words[0])) {
-			if (Clickable(buttons[words[0]])) {
-				buttons[words[0]].onClick.Invoke();
-			}
+			Click(buttons[words[0]]);
 		} else if (line == "esc") {
 			Input.keyUp = KeyCode.Escape;
 		} else if (words.Length == 2 && words[0] == "wait" && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) {
