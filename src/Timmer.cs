@@ -112,7 +112,7 @@ public class Timmer : MonoBehaviour {
 		if(secondsToWait > 60){
 			time += ((int)secondsToWait / 60).ToString ("00") + "m" + " ";
 		}
-		time += (secondsToWait % 60).ToString ("00") + "s";
+		time += ((int)secondsToWait % 60).ToString ("00") + "s";
 
 		timeText.text = time;
 		// Under one second shows "Ready!!" instead of the countdown.

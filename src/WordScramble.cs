@@ -214,16 +214,16 @@ public class WordScramble : MonoBehaviour {
 		}
 		int wordHint = getHintNumber ();
 
-		if (ScoreManager.Static.getCoins () >= HINT_COINS && ScoreManager.Static.getMoves() >= 1) {
+		if (wordHint >= 0 && ScoreManager.Static.getCoins () >= HINT_COINS && ScoreManager.Static.getMoves() >= 1) {
 			
 			ScoreManager.Static.decreaseCoin (HINT_COINS);
 			SoundController.Static.PlayHint ();
 
-			// Scans the first nine tiles for the target letter and puts it at the hinted position.
-			// The hint number is also drawn from 0 to 8.
-			for (int i = 0; i < 9; i++) {
+			// Scans the tiles that no hint has locked for the target letter and puts it at the hinted
+			// position.
+			for (int i = 0; i < word.Length; i++) {
 
-				if (words[currentWord].word[wordHint] == word [i]) {
+				if (words[currentWord].word[wordHint] == word [i] && PlayerPrefs.GetInt ("key" + i) != 1) {
 					swap (i, wordHint);
 					setInactive (wordHint);
 					//store in playerpref
@@ -254,11 +254,15 @@ public class WordScramble : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Draws again when a position is already hinted; the recursion does not end once all nine keys
-	/// are set.
+	/// Draws one of the first nine positions within the word, again when it is already hinted, and
+	/// -1 once all of them are.
 	/// </summary>
 	int getHintNumber () {
-		int wordHint = UnityEngine.Random.Range (0, 9);
+		int hints = System.Math.Min (9, words [currentWord].word.Length);
+		if (Enumerable.Range (0, hints).All (x => PlayerPrefs.GetInt ("key" + x) == 1)) {
+			return -1;
+		}
+		int wordHint = UnityEngine.Random.Range (0, hints);
 
 		if (PlayerPrefs.GetInt ("key" + (wordHint)) == 1) {
 			wordHint = getHintNumber ();

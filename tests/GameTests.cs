@@ -101,6 +101,14 @@ public class GameTests {
 		CharObj locked = s.Tiles().Single(t => !t.GetComponent<Button>().interactable);
 		Assert.Equal("BUTTERFLY"[s.Tiles().IndexOf(locked)], locked.character);
 		Assert.Contains("moves: 9, coins: 0", s.Screen());
+		s = Start();
+		PlayerPrefs.SetInt("coins", 700);
+		Word sky = new Word { word = "SKY", desiredRandom = "KYS" };
+		s.game.words = new[] { sky, sky, new Word { word = "ABCDEFGHIJK", desiredRandom = "ABCDEFGHIKJ" } };
+		s.game.ShowScramble(0);
+		Play(s, "hint", "hint", "wait 0.5", "next", "hint", "hint", "wait 0.5", "next");
+		Play(s, Enumerable.Repeat("hint", 10).ToArray());
+		Assert.StartsWith("tiles: [A] [B] [C] [D] [E] [F] [G] [H] [I] K J", s.Screen());
 	}
 
 	[Fact]
