@@ -19,8 +19,7 @@ public class Word {
 			return desiredRandom;
 		}
 
-		string result = word;
-		result = string.Empty;
+		string result = string.Empty;
 
 		List<char> temp = new List<char> (word.ToCharArray());
 		// Picks a random remaining letter each pass, so every letter is used exactly once.
