@@ -183,7 +183,7 @@ public class WordScramble : MonoBehaviour {
 		if (word == words [currentWord].word) {
 			correct = true;
 			ScoreManager.Static.hideEarnMove ();
-			UICurrentWord.text = words[currentWord].word.ToString();
+			UICurrentWord.text = words[currentWord].word;
 			// Advances only the field; the saved level changes in nextWord through increaseLevel.
 			currentWord++;
 
@@ -305,7 +305,7 @@ public class WordScramble : MonoBehaviour {
 	}
 
 	void saveScramble(string word) {
-		PlayerPrefs.SetString ("scramble", word.ToString());
+		PlayerPrefs.SetString ("scramble", word);
 	}
 
 	string getScramble () {
